@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 //无参数无返回值
 public delegate void CallBack();
 //无返回值 带一个参数
@@ -23,4 +25,26 @@ public enum EventType
     AudioReflect, AudioExit, AudioPressKey, AudioBGM,
     AudioRupture, AudioFall, AudioWave, AudioParticle, AudioPrompt,
     AudioWin
+}
+
+/// <summary>
+/// 事件中心：按事件类型保存监听，广播时依次调用
+/// </summary>
+public class EventCenter
+{
+    private static Dictionary<EventType, CallBack> m_EventTable = new Dictionary<EventType, CallBack>();
+
+    public static void AddListener(EventType eventType, CallBack callBack)
+    {
+        m_EventTable.TryGetValue(eventType, out CallBack callBacks);
+        m_EventTable[eventType] = callBacks + callBack;
+    }
+    public static void Broadcast(EventType eventType)
+    {
+        // 没有监听的事件什么也不做
+        if (m_EventTable.TryGetValue(eventType, out CallBack callBack))
+        {
+            callBack();
+        }
+    }
 }
