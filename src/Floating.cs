@@ -26,8 +26,8 @@ public class Floating : MonoBehaviour
         startPos = transform.position;
         startRoate = transform.rotation;
         light = gameObject.GetComponentInChildren<Light>();
-        // This needs an object tagged "GameController" that carries a CanvasController.
-        canvas = GameObject.FindGameObjectWithTag("GameController").GetComponent<CanvasController>();
+        // This needs an object tagged "Canvas" that carries a CanvasController.
+        canvas = GameObject.FindGameObjectWithTag("Canvas").GetComponent<CanvasController>();
         Debug.LogWarning(canvas);
     }
     private void Start()

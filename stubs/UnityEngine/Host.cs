@@ -462,7 +462,7 @@ namespace UnityEngine
             {
                 int at = line.LastIndexOf('=');
                 string text = line.Substring(at + 3);
-                values[line.Substring(0, at)] = line[at + 1] == 'i' ? int.Parse(text, CultureInfo.InvariantCulture) : float.Parse(text, CultureInfo.InvariantCulture);
+                values[line.Substring(0, at)] = line[at + 1] == 'i' ? (object)int.Parse(text, CultureInfo.InvariantCulture) : float.Parse(text, CultureInfo.InvariantCulture);
             }
         }
     }

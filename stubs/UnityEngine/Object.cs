@@ -91,6 +91,7 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => this.tag == tag;
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
