@@ -208,15 +208,17 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A stream of length 6 turned by yaw: touching its box toggles the form.
+    /// A stream of length 6 turned by yaw: touching its box toggles the form. Its passage's
+    /// kinematic body lets it touch mirrors and fragile blocks.
     /// </summary>
     private static void Stream(string name, Vector3 position, float yaw, bool wave)
     {
         GameObject stream = Box(name, position, Vector3.one, true);
         stream.transform.rotation = Quaternion.Euler(0, yaw, 0);
-        stream.AddComponent<Rigidbody>().isKinematic = true;
         stream.AddComponent<Animator>();
-        Passage("WavePassage", Make("Cube", Vector3.zero, stream.transform).transform, 0, 0, wave).length = 6;
+        GameObject cube = Make("Cube", Vector3.zero, stream.transform);
+        cube.AddComponent<Rigidbody>().isKinematic = true;
+        Passage("WavePassage", cube.transform, 0, 0, wave).length = 6;
         stream.AddComponent<WaveParticle>();
     }
 
