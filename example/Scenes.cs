@@ -186,7 +186,6 @@ public static class Scenes
         block.AddComponent<fragile>();
 
         GameObject mirror = Box("Mirror", new Vector3(-10, 0.5f, 14), Vector3.one, true);
-        mirror.AddComponent<Rigidbody>().isKinematic = true;
         string[] sides = { "PassageF", "PassageL", "PassageR", "PassageB" };
         for (int i = 0; i < 4; i++)
         {
