@@ -115,7 +115,7 @@ public static class Program
         foreach (GameObject go in Host.Objects.Where(o => o.activeInHierarchy))
         {
             string[] scripts = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(Host).Assembly).Select(c => c.GetType().Name).ToArray();
-            if (scripts.Length > 0)
+            if (scripts.Length > 0 || go.CompareTag("Object"))
             {
                 Console.WriteLine($"  {go.name} [{string.Join(", ", scripts)}] at {go.transform.position}");
             }
