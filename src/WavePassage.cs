@@ -51,6 +51,10 @@ public class WavePassage : MonoBehaviour
         if (IsOff)
         {
             UnActiveParticle();
+            if (audio != null)
+            {
+                audio.Stop();
+            }
             return;
         }
         if (IsWave)
@@ -65,7 +69,10 @@ public class WavePassage : MonoBehaviour
             {
                 particles[1].Stop();
             }
-            audio.clip = vars.Clips[(int)EventType.AudioWave];
+            if (audio != null)
+            {
+                audio.clip = vars.Clips[(int)EventType.AudioWave];
+            }
         }
         else
         {
@@ -78,7 +85,10 @@ public class WavePassage : MonoBehaviour
             {
                 particles[0].Stop();
             }
-            audio.clip = vars.Clips[(int)EventType.AudioParticle];
+            if (audio != null)
+            {
+                audio.clip = vars.Clips[(int)EventType.AudioParticle];
+            }
         }
         if (audio != null)
         {

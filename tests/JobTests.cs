@@ -294,6 +294,9 @@ public class JobTests
         Assert.Equal(new Vector3(10, 0.5f, 9.5f), passage.transform.position);
         Assert.True(passage.transform.parent.Find("WaveEffect/Particles").GetComponent<ParticleSystem>().isPlaying);
         Assert.False(passage.transform.parent.Find("ParticleEffect/Particles").GetComponent<ParticleSystem>().isPlaying);
+        WavePassage silent = new GameObject("Silent").AddComponent<WavePassage>();
+        Game.Run("wait 0.1");
+        Assert.Equal(new Vector3(0, 0, 3), silent.transform.localPosition);
     }
 
     [Fact]
