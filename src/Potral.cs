@@ -25,9 +25,6 @@ public class Potral : MonoBehaviour
         ClonePlayer = Instantiate(vars.PlayerClone);
         ClonePlayer.SetActive(false);
 
-        // This value is overwritten on the next line; only the euler angles from FromToRotation
-        // are used.
-        potralRotDif = anotherPotral.transform.forward - transform.forward;
         potralRotDif = Quaternion.FromToRotation(transform.forward, anotherPotral.transform.forward).eulerAngles;
     }
     // Update is called once per frame
@@ -46,12 +43,10 @@ public class Potral : MonoBehaviour
             float ang;
             if (!IsCathode)
             {
-                float a = Vector3.Dot((other.transform.position - transform.position), transform.forward);
                 ang = Vector3.Dot((other.transform.position - transform.position).normalized, transform.forward);
             }
             else
             {
-                float a = Vector3.Dot((other.transform.position - transform.position), -transform.forward);
                 ang = Vector3.Dot((other.transform.position - transform.position).normalized, -transform.forward);
             }
             // ang is the cosine between the player offset and the portal's facing; below -0.1 the
@@ -66,8 +61,8 @@ public class Potral : MonoBehaviour
                 Vector3 beforeSpeed = other.GetComponent<Rigidbody>().velocity;
                 // Turns the velocity by the rotation from this portal's forward to the paired
                 // portal's forward.
-                Quaternion halfTurn = Quaternion.Euler(potralRotDif.x, potralRotDif.y, potralRotDif.z);
-                Vector3 afterSpeed = halfTurn * beforeSpeed;
+                Quaternion turn = Quaternion.Euler(potralRotDif.x, potralRotDif.y, potralRotDif.z);
+                Vector3 afterSpeed = turn * beforeSpeed;
                 // When the turned velocity rises slower than minUpSpeed, it becomes a purely
                 // vertical launch at minUpSpeed.
                 if (afterSpeed.y < anotherPotral.minUpSpeed)
