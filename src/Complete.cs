@@ -10,7 +10,7 @@ public class Complete : MonoBehaviour
     private Light light;
     public float MaxRange = 10; //光最大照明范围
     private float r;
-    private float s = 4.712389f;//sin轴偏移，刚开始时在下方
+    private float s = Mathf.PI * 3 / 2;//sin轴偏移，刚开始时在下方
     private float t;
 
     private void Start()

@@ -16,7 +16,7 @@ public class Floating : MonoBehaviour
     private float r;
     [HideInInspector]
     public bool firstOpen = true;
-    private float s = 4.712389f;//sin轴偏移，刚开始时在下方
+    private float s = Mathf.PI * 3 / 2;//sin轴偏移，刚开始时在下方
     private float t;
     public string str;
     CanvasController canvas;
