@@ -35,7 +35,7 @@ public class CanvasController : MonoBehaviour
         back1 = transform.Find("Image (1)").gameObject;
         panel = transform.Find("panel").GetComponent<Image>();
         completeText = transform.Find("buttons/complete").gameObject;
-        rules = back.GetComponentInChildren<Text>(); ;
+        rules = back.GetComponentInChildren<Text>();
         prompt = panel.GetComponentInChildren<Text>();
         // The order matters: index 0 is continue, and indices 3 and 4 are hidden in scene 0.
         buttons.Add(transform.Find("buttons/continue").GetComponent<Button>());
