@@ -17,7 +17,7 @@ public class PlayerController : MonoBehaviour
     Rigidbody rig; //刚体用于移动玩家
     CanvasController instance; //控制画布的暂停等
     GameObject PlayerCanvas; //玩家显示图片
-    Transform quate;
+    Transform cameraYaw;
     ManagerVars vars;
     Animator anim;
     private void Awake()
@@ -26,7 +26,7 @@ public class PlayerController : MonoBehaviour
         Main = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
         instance = GameObject.FindGameObjectWithTag("Canvas").GetComponent<CanvasController>();
         vars = ManagerVars.GetManagerVars();
-        quate = Instantiate(vars.ClonePoint, transform).GetComponent<Transform>();
+        cameraYaw = Instantiate(vars.ClonePoint, transform).GetComponent<Transform>();
         anim = GetComponentInChildren<Animator>();
     }
 
@@ -71,8 +71,8 @@ public class PlayerController : MonoBehaviour
         
         // Only the camera's yaw is used, so a camera pointing down does not steer the player into
         // the ground.
-        quate.rotation = Quaternion.Euler(0, Main.transform.rotation.eulerAngles.y, 0);
-        velocity = quate.right * x + quate.forward * z;
+        cameraYaw.rotation = Quaternion.Euler(0, Main.transform.rotation.eulerAngles.y, 0);
+        velocity = cameraYaw.right * x + cameraYaw.forward * z;
         if (velocity != Vector3.zero)
         {
             // The facing is taken before the -0.1 y is added, so the player turns on a level
