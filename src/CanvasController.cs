@@ -77,7 +77,7 @@ public class CanvasController : MonoBehaviour
         back.SetActive(false);
         // A y of 500 is the hidden spot. Continue slides the buttons back here and hides them on
         // arrival.
-        buttons[0].transform.parent.transform.localPosition = new Vector3(0, 500f, 0);
+        buttons[0].transform.parent.localPosition = new Vector3(0, 500f, 0);
         back1.SetActive(false);
         panel.gameObject.SetActive(false);
         completeText.GetComponent<Text>().text = "——— 暂停 ———";

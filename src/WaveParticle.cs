@@ -12,7 +12,7 @@ public class WaveParticle : MonoBehaviour
     Animator anim;
     void Awake()
     {
-        passage = transform.Find("Cube/WavePassage").gameObject.GetComponent<WavePassage>();
+        passage = transform.Find("Cube/WavePassage").GetComponent<WavePassage>();
         anim = GetComponent<Animator>();
         anim.SetBool("IsWave", passage.IsWave);
         // Captures the inspector length as the base that the stream eases back to.
